@@ -1403,8 +1403,7 @@ public class InGameController : MonoBehaviour
         }
 
         // A kill within 5 s of the previous combo kill extends the combo. After a longer gap the
-        // count restarts at 1 and comboTime is set to 0, so the next kill counts as a combo
-        // regardless of timing.
+        // count restarts at 1 and a new chain starts at this kill.
         if (comboTime == 0f || Time.time <= comboTime + 5f)
         {
             comboCount++;
@@ -1413,7 +1412,7 @@ public class InGameController : MonoBehaviour
         else
         {
             comboCount = 1;
-            comboTime = 0f;
+            comboTime = Time.time;
         }
 
         // totalComboCount keeps the highest combo reached this round, for the result screen.

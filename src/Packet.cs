@@ -1,0 +1,5 @@
+public class Packet
+{
+    public string header;
+    public string displayPlayerId;
+}

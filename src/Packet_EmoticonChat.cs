@@ -1,0 +1,4 @@
+public class Packet_EmoticonChat : Packet
+{
+    public int emoticonIndex;
+}

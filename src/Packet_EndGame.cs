@@ -1,0 +1,4 @@
+public class Packet_EndGame : Packet
+{
+    public bool isSuccess;
+}

@@ -1,0 +1,5 @@
+public class Packet_HitBoss : Packet
+{
+    public int damege;
+    public int bossHP;
+}

@@ -1,0 +1,5 @@
+public class Packet_PlayerHit : Packet
+{
+    public int damege;
+    public int playerHP;
+}

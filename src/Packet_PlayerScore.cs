@@ -1,0 +1,4 @@
+public class Packet_PlayerScore : Packet
+{
+    public int playerScore;
+}

@@ -1,0 +1,7 @@
+public class ShopData
+{
+    public enum ChargeType
+    {
+        _Gold
+    }
+}

@@ -1,0 +1,6 @@
+public class SurvivorCardData
+{
+    public string name;
+    public SurvivorCardRareType rareType;
+    public int rewardPer;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ZombieMoveController : MonoBehaviour
+{
+    public bool isDie;
+}

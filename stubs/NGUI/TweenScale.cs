@@ -1,0 +1,4 @@
+// Stand-in for NGUI's TweenScale.
+public class TweenScale : UITweener
+{
+}

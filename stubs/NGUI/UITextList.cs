@@ -1,0 +1,6 @@
+// Stand-in for NGUI's UITextList.
+using UnityEngine;
+
+public class UITextList : MonoBehaviour
+{
+}

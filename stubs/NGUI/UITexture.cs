@@ -1,0 +1,4 @@
+// Stand-in for NGUI's UITexture.
+public class UITexture : UIWidget
+{
+}
