@@ -138,7 +138,7 @@ public static class Host
                 RealTimeRoom.Instance.Disconnect();
                 break;
             case "show":
-                Show();
+                Show(controller);
                 break;
             default:
                 Call(words);
@@ -200,8 +200,9 @@ public static class Host
         }
     }
 
-    // Prints the scene's active top-level objects, then each active label with its text.
-    static void Show()
+    // Prints the scene's active top-level objects, each active label with its text, and the
+    // zombie arrows.
+    static void Show(InGameController controller)
     {
         List<string> active = new List<string>();
         foreach (GameObject item in Engine.sceneObjects)
@@ -217,6 +218,13 @@ public static class Host
             if (item.activeInHierarchy && item.GetComponents<UILabel>().Length > 0 && item.GetComponent<UILabel>().text != "")
             {
                 Console.WriteLine(PathOf(item.transform) + ": " + item.GetComponent<UILabel>().text);
+            }
+        }
+        foreach (GameObject arrow in controller?.arrowObjects ?? new GameObject[0])
+        {
+            if (arrow.activeInHierarchy)
+            {
+                Console.WriteLine("Arrow at " + arrow.transform.localPosition + (arrow.transform.localScale.x < 0 ? " mirrored" : "") + ", " + arrow.transform.Find("Arrow").GetComponent<UISprite>().color);
             }
         }
     }

@@ -23,6 +23,24 @@ public static class TestScene
         return Common.InGameController;
     }
 
+    // A round opened from the lobby, past its countdown.
+    public static InGameController Started(string args = "Single 1")
+    {
+        InGameController game = Open(args);
+        Run("wait 2.7");
+        return game;
+    }
+
+    public static string Text(GameObject item, string path)
+    {
+        return item.transform.Find(path).GetComponent<UILabel>().text;
+    }
+
+    public static int Bullets(InGameController game, int slot)
+    {
+        return int.Parse(Text(game.weapon[slot], "IconGroup/RemainBullet/RemainBulletLabel"));
+    }
+
     // Runs the lines as typed into the host and returns what it printed.
     public static string Run(params string[] lines)
     {
