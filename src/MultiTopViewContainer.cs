@@ -3,21 +3,16 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The match's timer and a slot for each player: name, HP and score.
-public class MultiTopViewContainer : MonoBehaviour
+public class MultiTopViewContainer : TopViewTimer
 {
-    public UILabel timeLabel;
     Action<bool, bool> onEnd;
-    float remainTime;
-    bool isTimer;
     readonly List<string> playerIds = new List<string>();
     readonly List<int> playerScores = new List<int>();
 
     public void Init(Action<bool, bool> onEnd)
     {
         this.onEnd = onEnd;
-        remainTime = GameDataBase.GetInstance().multiPlayTime;
-        isTimer = false;
-        timeLabel.text = remainTime.ToString("0");
+        ResetTimer(GameDataBase.GetInstance().multiPlayTime);
 
         playerIds.Clear();
         playerScores.Clear();
@@ -42,30 +37,14 @@ public class MultiTopViewContainer : MonoBehaviour
         return transform.Find("Player" + playerIds.IndexOf(id));
     }
 
-    public void StartTimmer()
-    {
-        isTimer = true;
-    }
-
     public void PauseTimmer()
     {
         isTimer = false;
     }
 
-    void Update()
+    protected override void OnTimeOver()
     {
-        if (!isTimer)
-        {
-            return;
-        }
-
-        remainTime -= Time.deltaTime;
-        timeLabel.text = Mathf.CeilToInt(Mathf.Max(remainTime, 0)).ToString();
-        if (remainTime <= 0)
-        {
-            isTimer = false;
-            onEnd(false, false);
-        }
+        onEnd(false, false);
     }
 
     public void UpdatePlayerHP(string id, int damage, int hp)

@@ -4,7 +4,7 @@ public class PopupDialogController : MonoBehaviour
 {
     GameObject target;
     PopupType popupType;
-    string okFunctionName, cancelFunctionName, closeFunctionName;
+    string okFunctionName, cancelFunctionName;
 
     public static GameObject Create(string title, string desc, PopupType type, GameObject target, string okFunctionName, string cancelFunctionName = "", string closeFunctionName = "")
     {
@@ -14,7 +14,6 @@ public class PopupDialogController : MonoBehaviour
         controller.popupType = type;
         controller.okFunctionName = okFunctionName;
         controller.cancelFunctionName = cancelFunctionName;
-        controller.closeFunctionName = closeFunctionName;
 
         popup.transform.Find("Title").GetComponent<UILabel>().text = title;
         popup.transform.Find("Desc").GetComponent<UILabel>().text = desc;

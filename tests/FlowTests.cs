@@ -74,7 +74,7 @@ public class FlowTests
         InGameController game = TestScene.Started();
 
         TestScene.Run("OnExitButton", "OnExitButton");
-        Assert.Single(System.Linq.Enumerable.Where(Engine.sceneObjects, item => item.name == "PopupDialog(Clone)"));
+        Assert.Single(Engine.sceneObjects, item => item.name == "PopupDialog(Clone)");
         Assert.Equal(0f, Time.timeScale);
 
         string output = TestScene.Run("PopupDialogController.OnOK", "wait 0.1");
@@ -290,7 +290,7 @@ public class FlowTests
         TestScene.Run("OnClickStageTutorialStart", "background on");
         Assert.NotNull(Popup());
         TestScene.Run("background on");
-        Assert.Single(System.Linq.Enumerable.Where(Engine.sceneObjects, item => item.name == "PopupDialog(Clone)"));
+        Assert.Single(Engine.sceneObjects, item => item.name == "PopupDialog(Clone)");
 
         TestScene.Run("PopupDialogController.OnCancel", "OnReviewWrite", "background on");
         Assert.Null(Popup());

@@ -37,7 +37,11 @@ namespace UnityEngine
         internal void Call(string message, params object[] args)
         {
             Type[] types = Array.ConvertAll(args, arg => arg.GetType());
-            MethodInfo method = GetType().GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, types, null);
+            MethodInfo method = null;
+            for (Type type = GetType(); type != null && method == null; type = type.BaseType)
+            {
+                method = type.GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, types, null);
+            }
             method?.Invoke(this, args);
         }
     }

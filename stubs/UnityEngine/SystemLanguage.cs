@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public enum SystemLanguage
     {
-        English,
-        Korean
+        English
     }
 }
