@@ -129,6 +129,19 @@ public class FlowTests
     }
 
     [Fact]
+    public void RestartAndNextStageShowAnInterstitialByTheSameRule()
+    {
+        TestScene.Started("Infiniti 0");
+        Assert.Contains("Interstitial ad shown", TestScene.Run("OnSettingButton", "OnGameRestart"));
+
+        TestScene.Started();
+        Assert.DoesNotContain("Interstitial", TestScene.Run("GameClear", "wait 4", "OnNextStage"));
+        GameManager.Instance.showedInterstitialAdCount = 3;
+        Prefs.SetInt(PrefsKeys.ReviewPopupShowCount, 1);
+        Assert.Contains("Interstitial ad shown", TestScene.Run("GameClear", "wait 4", "OnNextStage"));
+    }
+
+    [Fact]
     public void ClearingTheFrontierStagePaysAMedalAndOpensTheNextMenu()
     {
         InGameController game = TestScene.Open("Single 0");
@@ -239,13 +252,15 @@ public class FlowTests
     [Fact]
     public void NextStageOnTheSameMapSwapsTheStageAndCountsDownAgain()
     {
-        InGameController game = TestScene.Started("Single 0");
+        InGameController game = TestScene.Started();
 
-        TestScene.Run("GameClear", "wait 4", "OnNextStage");
-        Assert.Equal(1, Common.nowStageData.index);
-        Assert.Equal("Stage_02(Clone)", game.stageController.name);
+        TestScene.Run("GameClear", "wait 4");
+        Assert.True(game.stageSuccessResult.activeSelf);
+        TestScene.Run("OnNextStage");
+        Assert.Equal(2, Common.nowStageData.index);
+        Assert.Equal("Stage_03(Clone)", game.stageController.name);
         Assert.False(game.stageSuccessResult.activeSelf);
-        Assert.Equal("2", game.startGroupLabel.text);
+        Assert.Equal("3", game.startGroupLabel.text);
         TestScene.Run("wait 2.7");
         Assert.True(game.stageController.isStart);
     }
