@@ -2,12 +2,15 @@
 // name (Awake when first active, Start, Update, FixedUpdate, OnApplicationPause).
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
 
 namespace UnityEngine
 {
     public class MonoBehaviour : Behaviour
     {
+        static readonly Dictionary<(Type, string), MethodInfo> messageMethods = new Dictionary<(Type, string), MethodInfo>();
+
         bool isAwake;
         internal bool isStarted;
 
@@ -34,13 +37,18 @@ namespace UnityEngine
             Call("Awake");
         }
 
+        // Each message keeps one argument list, so a type's method is looked up once.
         internal void Call(string message, params object[] args)
         {
-            Type[] types = Array.ConvertAll(args, arg => arg.GetType());
-            MethodInfo method = null;
-            for (Type type = GetType(); type != null && method == null; type = type.BaseType)
+            MethodInfo method;
+            if (!messageMethods.TryGetValue((GetType(), message), out method))
             {
-                method = type.GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, types, null);
+                Type[] types = Array.ConvertAll(args, arg => arg.GetType());
+                for (Type type = GetType(); type != null && method == null; type = type.BaseType)
+                {
+                    method = type.GetMethod(message, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, types, null);
+                }
+                messageMethods[(GetType(), message)] = method;
             }
             method?.Invoke(this, args);
         }
