@@ -54,8 +54,9 @@ public class MultiTopViewContainer : TopViewTimer
 
     public void UpdatePlayerScorePlus(string id, int score)
     {
-        playerScores[playerIds.IndexOf(id)] += score;
-        Slot(id).Find("ScoreLabel").GetComponent<UILabel>().text = playerScores[playerIds.IndexOf(id)].ToString();
+        int index = playerIds.IndexOf(id);
+        playerScores[index] += score;
+        Slot(id).Find("ScoreLabel").GetComponent<UILabel>().text = playerScores[index].ToString();
     }
 
     public void UpdateDisconnectedPlayerHP(string id)
