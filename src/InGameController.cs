@@ -281,8 +281,7 @@ public class InGameController : MonoBehaviour
         yield return new WaitForSeconds(0.1f);
         joystickController.GetComponent<UltimateJoystick>().enabled = false;
 
-        // This captures the base turn speed so ShowUIZombieBlood can restore it after its
-        // slowdown.
+        // This captures the base turn speed at setup.
         cameraTurnSpeed = playerController.playerCameraController.m_TurnSpeed;
 
         if (GameManager.Instance.gamePlayMode == GamePlayMode.Multi)
@@ -2038,13 +2037,13 @@ public class InGameController : MonoBehaviour
     float cameraTurnSpeed;
     public IEnumerator ShowUIZombieBlood()
     {
-        // The camera is slowed to 0.3 for 2 s, then restored to the speed captured at setup.
+        // The camera is slowed to 0.3 for 2 s, then restored to the player's current turn speed.
         playerController.playerCameraController.m_TurnSpeed = 0.3f;
         zombieBlood.gameObject.SetActive(false);
         UIHelper.ResetForwardTweener(zombieBlood.gameObject);
         zombieBlood.gameObject.SetActive(true);
         yield return new WaitForSeconds(2);
-        playerController.playerCameraController.m_TurnSpeed = cameraTurnSpeed;
+        playerController.playerCameraController.m_TurnSpeed = joystickTurnSpeed;
     }
 
     public void OnTntWarringlarmUI(bool setActive)
