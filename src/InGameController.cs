@@ -246,7 +246,7 @@ public class InGameController : MonoBehaviour
         }
         else
         {
-            UpdateEnemyCount(stageController.zombieCreateCount, (int)stageController.stageData.zombieCount);
+            UpdateEnemyCount(stageController.zombieCreateCount, stageController.stageData.zombieCount);
         }
         SelectWeapon(0);
 
@@ -363,7 +363,7 @@ public class InGameController : MonoBehaviour
             GameObject arrowObjectSource = Common.ResourceLoad("Prefabs/UI/RadarArrow", FileType.prefab, true) as GameObject;
             for (int i = 0; i < arrowObjects.Length; i++)
             {
-                arrowObjects[i] = Instantiate((GameObject)arrowObjectSource, arrowObjectUIGroup.transform);
+                arrowObjects[i] = Instantiate(arrowObjectSource, arrowObjectUIGroup.transform);
                 arrowObjects[i].transform.localPosition = Vector3.zero;
                 arrowObjects[i].transform.localScale = Vector3.one;
             }
@@ -407,11 +407,11 @@ public class InGameController : MonoBehaviour
                             // farther ones.
                             if (Vector3.Distance(zombie.gameObject.transform.position, playerController.transform.position) < 30)
                             {
-                                arrow.transform.Find("Arrow").GetComponent<UISprite>().color = NGUIMath.HexToColor(4278190335);
+                                arrow.transform.Find("Arrow").GetComponent<UISprite>().color = NGUIMath.HexToColor(0xFF0000FF);
                             }
                             else
                             {
-                                arrow.transform.Find("Arrow").GetComponent<UISprite>().color = NGUIMath.HexToColor(14680063);
+                                arrow.transform.Find("Arrow").GetComponent<UISprite>().color = NGUIMath.HexToColor(0x00DFFFFF);
                             }
 
                             // The arrow is placed at the point one local-scale height above the
@@ -1015,8 +1015,8 @@ public class InGameController : MonoBehaviour
         SoundManager.Instance.PlaySFX("std_ingame_start");
         if (GameManager.Instance.gamePlayMode == GamePlayMode.Single)
         {
-            startGroupLabel.text = ((int)Common.nowStageData.index + 1).ToString();
-            startGroupLabel.gameObject.transform.Find("TextBG").GetComponent<UILabel>().text = ((int)Common.nowStageData.index + 1).ToString();
+            startGroupLabel.text = (Common.nowStageData.index + 1).ToString();
+            startGroupLabel.gameObject.transform.Find("TextBG").GetComponent<UILabel>().text = (Common.nowStageData.index + 1).ToString();
             startGroupLabel.gameObject.transform.Find("TurnLabel").gameObject.SetActive(true);
             startGroupLabel.gameObject.SetActive(true);
             UIHelper.ResetForwardTweener(startGroupLabel.gameObject);
@@ -1039,16 +1039,16 @@ public class InGameController : MonoBehaviour
         }
         else
         {
-            UpdateEnemyCount(stageController.zombieCreateCount, (int)stageController.stageData.zombieCount);
+            UpdateEnemyCount(stageController.zombieCreateCount, stageController.stageData.zombieCount);
         }
 
         if (playerController.gunController.userCurrentWeapon[0] != null)
         {
-            UpdateWeaponBulletCount(0, (int)playerController.gunController.userCurrentWeapon[0].bulletCount, (int)playerController.gunController.userCurrentWeapon[0].bulletCount);
+            UpdateWeaponBulletCount(0, playerController.gunController.userCurrentWeapon[0].bulletCount, playerController.gunController.userCurrentWeapon[0].bulletCount);
         }
         if (playerController.gunController.userCurrentWeapon[1] != null)
         {
-            UpdateWeaponBulletCount(1, (int)playerController.gunController.userCurrentWeapon[1].bulletCount, (int)playerController.gunController.userCurrentWeapon[1].bulletCount);
+            UpdateWeaponBulletCount(1, playerController.gunController.userCurrentWeapon[1].bulletCount, playerController.gunController.userCurrentWeapon[1].bulletCount);
         }
 
         tntRemainCount = Common.mainUserInfo.currentTNTCount;
@@ -1078,7 +1078,7 @@ public class InGameController : MonoBehaviour
         }
 
         //Tutorial
-        if (Common.mainUserInfo.isClearStageTuto == false && (int)stageController.stageData.index == 0 && GameManager.Instance.gamePlayMode == GamePlayMode.Single)
+        if (Common.mainUserInfo.isClearStageTuto == false && stageController.stageData.index == 0 && GameManager.Instance.gamePlayMode == GamePlayMode.Single)
         {
             OnStartStageTutorial();
         }
@@ -1324,7 +1324,7 @@ public class InGameController : MonoBehaviour
             SendPlayerScore(score);
         }
 
-        if (Common.mainUserInfo.isClearStageTuto == false && (int)stageController.stageData.index == 0 && GameManager.Instance.gamePlayMode == GamePlayMode.Single)
+        if (Common.mainUserInfo.isClearStageTuto == false && stageController.stageData.index == 0 && GameManager.Instance.gamePlayMode == GamePlayMode.Single)
         {
             StartCoroutine(OnClickStageTutorialClear());
         }
@@ -1535,7 +1535,7 @@ public class InGameController : MonoBehaviour
 
         // The next stage is the table entry at index + 1. The Next button is hidden on the last
         // stage.
-        StageData nextData = GameDataBase.GetInstance().stageDatase[(int)Common.nowStageData.index + 1];
+        StageData nextData = GameDataBase.GetInstance().stageDatase[Common.nowStageData.index + 1];
         // A different map scene needs a scene load. A stage on the same map swaps the stage prefab
         // in place.
         if (nextData.mapSceneName != Common.nowStageData.mapSceneName)
@@ -1566,7 +1566,7 @@ public class InGameController : MonoBehaviour
     {
         loadingTopPanel.SetActive(true);
 
-        AsyncOperation asyncSceneOper = SceneManager.LoadSceneAsync((string)stageData.mapSceneName);
+        AsyncOperation asyncSceneOper = SceneManager.LoadSceneAsync(stageData.mapSceneName);
         // Activation is held back. Unity reports progress 0.9 when loading is done but not
         // activated, so activation is allowed at that point.
         asyncSceneOper.allowSceneActivation = false;
@@ -1801,17 +1801,17 @@ public class InGameController : MonoBehaviour
             // no medal and no gold.
             if (totalScore >= Common.nowStageData.score2)
             {
-                rewardGold = (int)Common.nowStageData.rewardGold2;
+                rewardGold = Common.nowStageData.rewardGold2;
                 resultMedalType = MedalType.Mark_GoldSkull;
             }
             else if (totalScore >= Common.nowStageData.score1)
             {
-                rewardGold = (int)Common.nowStageData.rewardGold1;
+                rewardGold = Common.nowStageData.rewardGold1;
                 resultMedalType = MedalType.Mark_SilverSkull;
             }
             else if (totalScore >= Common.nowStageData.score0)
             {
-                rewardGold = (int)Common.nowStageData.rewardGold0;
+                rewardGold = Common.nowStageData.rewardGold0;
                 resultMedalType = MedalType.Mark_BronzeSkull;
             }
             else
@@ -1831,9 +1831,9 @@ public class InGameController : MonoBehaviour
 
             // Progress advances and first-clear events fire only when the cleared stage is the
             // player's current frontier stage.
-            if ((int)Common.mainUserInfo.currentStageIndex == (int)Common.nowStageData.index)
+            if (Common.mainUserInfo.currentStageIndex == Common.nowStageData.index)
             {
-                Common.mainUserInfo.currentStageIndex = (int)Common.nowStageData.index + 1;
+                Common.mainUserInfo.currentStageIndex = Common.nowStageData.index + 1;
                 isNewStageClear = true;
                 isUnLockItem = CheckUnLockItem();
                 FacebookManager.Instance.LogAppEventStageClear();
@@ -1841,9 +1841,9 @@ public class InGameController : MonoBehaviour
             }
 
             // The stored medal is replaced only by a better one, or when none is stored yet.
-            if ((resultMedalType != MedalType.Size && Common.mainUserInfo.currentMedalTypes[(int)Common.nowStageData.index] < resultMedalType) || Common.mainUserInfo.currentMedalTypes[Common.nowStageData.index] == MedalType.Size)
+            if ((resultMedalType != MedalType.Size && Common.mainUserInfo.currentMedalTypes[Common.nowStageData.index] < resultMedalType) || Common.mainUserInfo.currentMedalTypes[Common.nowStageData.index] == MedalType.Size)
             {
-                Common.mainUserInfo.currentMedalTypes[(int)Common.nowStageData.index] = resultMedalType;
+                Common.mainUserInfo.currentMedalTypes[Common.nowStageData.index] = resultMedalType;
             }
 
             // Gold is credited before the count-up animation, so leaving mid-animation does not
@@ -1939,37 +1939,37 @@ public class InGameController : MonoBehaviour
             // suppresses the review prompt.
             if (isNewStageClear)
             {
-                if ((int)Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().miniModeUnLockStageIndex)
+                if (Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().miniModeUnLockStageIndex)
                 {
                     isNewMenu = true;
                     yield return new WaitForSeconds(0.5f);
                     PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_MiniModeOpenDesc"), PopupType.MB_OKCancle, this.gameObject, "GoStageMenu");
                 }
-                else if ((int)Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().infinitiModeUnLockStageIndex)
+                else if (Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().infinitiModeUnLockStageIndex)
                 {
                     isNewMenu = true;
                     yield return new WaitForSeconds(0.5f);
                     PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_InfinitiModeOpenDesc"), PopupType.MB_OKCancle, this.gameObject, "GoStageMenu");
                 }
-                else if ((int)Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().multiUnLockStageIndex)
+                else if (Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().multiUnLockStageIndex)
                 {
                     isNewMenu = true;
                     yield return new WaitForSeconds(0.5f);
                     PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_MultiModeOpenDesc"), PopupType.MB_OKCancle, this.gameObject, "GoStageMenu");
                 }
-                else if ((int)Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().weaponMenuUnLockStageIndex)
+                else if (Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().weaponMenuUnLockStageIndex)
                 {
                     isNewMenu = true;
                     yield return new WaitForSeconds(0.5f);
                     PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_WeaponShopOpenDesc"), PopupType.MB_OKCancle, this.gameObject, "GoNewWeaponMenu");
                 }
-                else if ((int)Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().survivorMenuUnLockStageIndex)
+                else if (Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().survivorMenuUnLockStageIndex)
                 {
                     isNewMenu = true;
                     yield return new WaitForSeconds(0.5f);
                     PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_SurvivorOpenDesc"), PopupType.MB_OKCancle, this.gameObject, "GoNewSurvivorMenu");
                 }
-                else if ((int)Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().shopMenuUnLockStageIndex)
+                else if (Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().shopMenuUnLockStageIndex)
                 {
                     isNewMenu = true;
                     yield return new WaitForSeconds(0.5f);
@@ -1979,14 +1979,14 @@ public class InGameController : MonoBehaviour
 
             // The review prompt is offered only while it has never been shown and progress has
             // reached its stage index. The counter is bumped at the end of the result.
-            if (!isNewMenu && Prefs.GetInt(PrefsKeys.ReviewPopupShowCount, 0) <= 0 && (int)Common.mainUserInfo.currentStageIndex >= GameDataBase.GetInstance().showReviewPopupStageClearIndex)
+            if (!isNewMenu && Prefs.GetInt(PrefsKeys.ReviewPopupShowCount, 0) <= 0 && Common.mainUserInfo.currentStageIndex >= GameDataBase.GetInstance().showReviewPopupStageClearIndex)
             {
                 yield return new WaitForSeconds(0.5f);
                 isReviewPopup = true;
                 PopupDialogController.Create(StringDatabase.GetString("UI_ReviewTitle"), StringDatabase.GetString("UI_ReviewDesc"), PopupType.MB_OKCancle, this.gameObject, "OnReviewWrite");
             }
 
-            if ((int)Common.nowStageData.index + 1 >= GameDataBase.GetInstance().stageDatase.Count)
+            if (Common.nowStageData.index + 1 >= GameDataBase.GetInstance().stageDatase.Count)
             {
                 stageSuccessResult.transform.Find("Buttons/NextStageButton").gameObject.SetActive(false);
             }
@@ -2018,7 +2018,7 @@ public class InGameController : MonoBehaviour
             SoundManager.Instance.PlaySFX("std_failstage");
             // A failed single-player stage still pays its fail reward. This branch runs only if
             // the fail screen is not already up.
-            rewardGold = (int)Common.nowStageData.failRewardGold;
+            rewardGold = Common.nowStageData.failRewardGold;
             Common.mainUserInfo.SetUserGold(rewardGold, "StageFailRewardGold");
 
             stageFailResult.transform.Find("Info/ScoreLabel").GetComponent<UILabel>().text = totalScore.ToString("#,##0");
@@ -2065,7 +2065,7 @@ public class InGameController : MonoBehaviour
     {
         for (int i = 0; i < GameDataBase.GetInstance().weaponDatase.Count; i++)
         {
-            if ((int)Common.mainUserInfo.currentStageIndex == (int)GameDataBase.GetInstance().weaponDatase[i].unLockStageIndex)
+            if (Common.mainUserInfo.currentStageIndex == GameDataBase.GetInstance().weaponDatase[i].unLockStageIndex)
             {
                 return true;
             }
