@@ -6,13 +6,13 @@ public class PlayerCameraController : MonoBehaviour
     public float maxMoveSpeed = 3f;
     public bool speedSmooth;
 
-    float startHeading;
+    Vector3 startEulerAngles;
     float turn;
     bool isEnd;
 
     void Awake()
     {
-        startHeading = transform.heading;
+        startEulerAngles = transform.localEulerAngles;
     }
 
     // Turns by the joystick's horizontal input; eased toward it when speedSmooth is on.
@@ -25,7 +25,7 @@ public class PlayerCameraController : MonoBehaviour
 
         float target = Common.InGameController.joystickController.GetHorizontalAxis() * m_TurnSpeed;
         turn = speedSmooth ? Mathf.Lerp(turn, target, 0.2f) : target;
-        transform.heading += turn;
+        transform.localEulerAngles += new Vector3(0, turn, 0);
     }
 
     public void EndGame()
@@ -36,7 +36,7 @@ public class PlayerCameraController : MonoBehaviour
 
     public void OnReset()
     {
-        transform.heading = startHeading;
+        transform.localEulerAngles = startEulerAngles;
         isEnd = false;
     }
 }

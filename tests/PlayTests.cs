@@ -287,7 +287,7 @@ public class PlayTests
         Assert.Equal(-1f, far.transform.localScale.x);
         Assert.Equal(-640f, near.transform.localPosition.x);
         Assert.Equal(1f, near.transform.localScale.x);
-        Assert.Equal(NGUIMath.HexToColor(14680063), far.transform.Find("Arrow").GetComponent<UISprite>().color);
+        Assert.Equal(NGUIMath.HexToColor(0x00DFFFFF), far.transform.Find("Arrow").GetComponent<UISprite>().color);
         Assert.Equal(Color.red, near.transform.Find("Arrow").GetComponent<UISprite>().color);
 
         game.stageController.zombieContainers[3].isDie = true;

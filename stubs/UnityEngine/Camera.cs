@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Camera: plain perspective or orthographic projection along the
-// camera's heading (0 looks along +z).
+// camera's heading, the sum of the euler angles' y up its parents (0 looks along +z).
 using System;
 
 namespace UnityEngine
@@ -45,7 +45,7 @@ namespace UnityEngine
             float heading = 0;
             for (Transform t = transform; t != null; t = t.parent)
             {
-                heading += t.heading;
+                heading += t.localEulerAngles.y;
             }
             return heading;
         }

@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine's Transform: parent and children, position, scale and a heading
-// (the turn about the vertical axis, in degrees). Find makes a missing child, as no scene file
-// holds them.
+// Stand-in for the Unity engine's Transform: parent and children, position, scale and local euler
+// angles (in degrees; only y, the turn about the vertical axis, is used). Find makes a missing
+// child, as no scene file holds them.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -12,7 +12,7 @@ namespace UnityEngine
 
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public float heading;
+        public Vector3 localEulerAngles;
 
         public Transform parent
         {
